@@ -151,7 +151,7 @@ namespace Aoe2fix
 
 		private void lblVisit_LinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)
 		{
-		    execCmd("http://www.vendor.example","",true,5000);
+		    execCmd("http://www.vendor.example","",false,0);
 			
 		}
 
