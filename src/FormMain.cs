@@ -52,7 +52,7 @@ namespace Aoe2fix
 			
 	    }
 
-	    private  void ReOpeneFolder()
+	    private  void ReOpenFolder()
 	    {
 	        Shell32.Shell shell32=new Shell32.ShellClass();
 		    foreach(string  path in OpenedFolder)
@@ -136,7 +136,7 @@ namespace Aoe2fix
 			    {
 				    MessageBox.Show( "游戏补丁执行失败！","错误");
 			    }
-			    ReOpeneFolder();
+			    ReOpenFolder();
 		    }
 		    finally
 		    {
