@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.Drawing;
 using System.Collections;
 using System.Windows.Forms;
-using System.Runtime.Remoting.Contexts;
 
 
 
