@@ -154,7 +154,6 @@ namespace Aoe2fix
 			
 		}
 
-	#region Windows Form Designer generated code
 		/// <summary>
 		/// Clean up any resources being used.
 		/// </summary>
@@ -239,6 +238,5 @@ namespace Aoe2fix
 
 		}
 		#endregion
-	#endregion
 	}
 }
